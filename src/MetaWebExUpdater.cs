@@ -6,7 +6,7 @@ using System.Reflection.Emit;
 
 namespace MetaWebEx
 {
-    public partial class MetaWebExUpdater : IDisposable
+    public partial class MetaWebExUpdater : Utils, IDisposable
     {
         string _installationFolder;
         string _countryCode;
@@ -43,6 +43,33 @@ namespace MetaWebEx
             newVersionFolder = _installationFolder + ".new";
             return CheckVersion(newVersionFolder, ref interfaceVersion);
 
+        }
+
+        private bool CheckVersion(string folder, ref string interfaceVersion)
+        {
+            List<string> versionFolders = null;
+            string highestFolder = null;
+
+            // A folder that does not exist holds no copy.
+            if (!Directory.Exists(folder))
+            {
+                return false;
+            }
+
+            // One sub folder per interface version; sort them so that the highest comes last.
+            versionFolders = GetFolders(folder, "*");
+            versionFolders.Sort(CompareFolders);
+
+            // Without a numbered sub folder there is no copy.
+            if (versionFolders.Count == 0 || GetFolderIndex(versionFolders[versionFolders.Count - 1]) < 0)
+            {
+                return false;
+            }
+
+            // The highest folder names the copy's interface version, which must reach the minimum.
+            highestFolder = versionFolders[versionFolders.Count - 1];
+            interfaceVersion = Path.GetFileName(highestFolder);
+            return GetFolderIndex(highestFolder) >= int.Parse(_minRequiredInterfaceVersion);
         }
 
         /// <summary>
@@ -84,9 +111,21 @@ namespace MetaWebEx
 
         protected static int CompareFolders(string xFolder, string yFolder)
         {
-            // Sorts ascending by index for List.Sort. Subtracting can overflow when the two
-            // indexes lie far apart with opposite signs, which flips the sign of the result.
-            return (GetFolderIndex(xFolder) - GetFolderIndex(yFolder));
+            // Sorts ascending by index for List.Sort.
+            return GetFolderIndex(xFolder).CompareTo(GetFolderIndex(yFolder));
+        }
+
+        protected static int GetFolderIndex(string folderPath)
+        {
+            int index = 0;
+
+            // A folder's index is its name read as a whole number; any other name gives -1.
+            if (!int.TryParse(Path.GetFileName(folderPath), out index))
+            {
+                index = -1;
+            }
+
+            return index;
         }
     }
 
