@@ -9,6 +9,11 @@ namespace MetaWebEx.Tests
     {
         string _root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
+        public MetaWebExUpdaterTests()
+        {
+            Directory.CreateDirectory(_root);
+        }
+
         public void Dispose()
         {
             Directory.Delete(_root, true);
@@ -17,7 +22,6 @@ namespace MetaWebEx.Tests
         // Makes the given folders under this test's own folder, and an updater for its "app" copy.
         private MetaWebExUpdater MakeUpdater(params string[] folders)
         {
-            Directory.CreateDirectory(_root);
             foreach (string folder in folders)
             {
                 Directory.CreateDirectory(Path.Combine(_root, folder));
@@ -68,7 +72,6 @@ namespace MetaWebEx.Tests
         [Fact]
         public void CompareFoldersDoesNotOverflow()
         {
-            Directory.CreateDirectory(_root);
             Assert.True(CompareFolders("2147483647", "-2") > 0);
         }
     }
